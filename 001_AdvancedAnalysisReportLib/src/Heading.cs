@@ -1,0 +1,22 @@
+using System.Xml;
+using System.Xml.Schema;
+using System.Xml.Serialization;
+
+namespace AdvancedAnalysisReportLib
+{
+    public class Heading : ReportElement
+    {
+        /// <summary>
+        /// Heading component.
+        /// </summary>
+        public Heading() { }
+
+        /// <summary>
+        /// Adds nothing; output is entirely the base attributes and children.
+        /// </summary>
+        public override void WriteXml(XmlWriter writer)
+        {
+            base.WriteXml(writer);
+        }
+    }
+}
