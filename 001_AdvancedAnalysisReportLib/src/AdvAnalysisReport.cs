@@ -64,15 +64,15 @@ namespace AdvancedAnalysisReportLib
 
         public string WriteHtml(string xsltPath,string outputPath)
         {
+            string cwd = Directory.GetCurrentDirectory();
             try
             {
-                string cwd = Directory.GetCurrentDirectory();
+                XslCompiledTransform xslTransform = new XslCompiledTransform();
+                xslTransform.Load(xsltPath);
                 // Serialisation runs with the output folder as the working directory. Element URIs
                 // under it then become relative to the page, and relative table paths resolve from
                 // it.
                 Directory.SetCurrentDirectory(Path.GetDirectoryName(outputPath));
-                XslCompiledTransform xslTransform = new XslCompiledTransform();
-                xslTransform.Load(xsltPath);
                 using (XmlReader xmlReader = XmlReader.Create(ToXml()))
                 {
                     var writerSettings = new XmlWriterSettings();
@@ -80,13 +80,12 @@ namespace AdvancedAnalysisReportLib
                     writerSettings.OmitXmlDeclaration = true;
                     writerSettings.Indent = true;
                     writerSettings.Encoding = Encoding.UTF8;
-                    using (XmlWriter xmlWriter = XmlWriter.Create(outputPath, writerSettings))
+                    using (XmlWriter xmlWriter = XmlWriter.Create(Path.GetFileName(outputPath), writerSettings))
                     {
                         xslTransform.Transform(xmlReader, xmlWriter);
                         xmlWriter.Flush();
                     }
                 }
-                Directory.SetCurrentDirectory(cwd);
                 return $"Report written to: {outputPath}";
             }
             catch(Exception ex)
@@ -94,13 +93,17 @@ namespace AdvancedAnalysisReportLib
                 // Errors come back as text in the return value; nothing is thrown to the caller.
                 return ex.ToString();
             }
+            finally
+            {
+                Directory.SetCurrentDirectory(cwd);
+            }
         }
 
         public string PackageReport(string outputPath)
         {
+            string cwd = Directory.GetCurrentDirectory();
             try
             {
-                string cwd = Directory.GetCurrentDirectory();
                 // The page file, the resources and results folders, and the zip name below all
                 // resolve against the output folder.
                 Directory.SetCurrentDirectory(Path.GetDirectoryName(outputPath));
@@ -115,12 +118,15 @@ namespace AdvancedAnalysisReportLib
                     // output folder.
                     zip.Save($"{Path.GetFileNameWithoutExtension(outputPath)}.zip");
                 }
-                Directory.SetCurrentDirectory(cwd);
                 return $"Report zip package written to: {outputPath}";
             }
             catch(Exception ex)
             {
                 return ex.ToString();
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(cwd);
             }
 
         }
