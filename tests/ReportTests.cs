@@ -166,12 +166,10 @@ namespace AdvancedAnalysisReportLib.Tests
         [Fact]
         public void WriteHtmlWithMissingStylesheetReturnsTheError()
         {
-            string cwd = Directory.GetCurrentDirectory();
-
             string result = new AdvAnalysisReport().WriteHtml(Path.Combine(_dir, "none.xslt"), Path.Combine(_dir, "report.html"));
 
             Assert.Contains("none.xslt", result);
-            Assert.Equal(cwd, Directory.GetCurrentDirectory());
+            Assert.Equal(_cwd, Directory.GetCurrentDirectory());
         }
 
         [Fact]
@@ -192,14 +190,13 @@ namespace AdvancedAnalysisReportLib.Tests
         [Fact]
         public void PackageReportWithoutResultsReturnsTheError()
         {
-            string cwd = Directory.GetCurrentDirectory();
             string page = WriteFile("report.html", "<html/>");
             Directory.CreateDirectory(Path.Combine(_dir, "resources"));
 
             string result = new AdvAnalysisReport().PackageReport(page);
 
             Assert.Contains("results", result);
-            Assert.Equal(cwd, Directory.GetCurrentDirectory());
+            Assert.Equal(_cwd, Directory.GetCurrentDirectory());
         }
     }
 }
