@@ -71,13 +71,13 @@ namespace AdvancedAnalysisReportLib.Tests
             var report = new AdvAnalysisReport();
             report.AddContent(new Heading { Id = "a.b c", Title = "x\a\by\f", Visible = true });
             report.AddContent(new Paragraph { Title = "one\ntwo", Visible = true });
-            var hidden = new Panel { Id = "hidden" };
+            var hidden = new Panel { Id = "hidden", Visible = false };
             hidden.AddContent(new Heading { Id = "under-hidden", Visible = true });
             report.AddContent(hidden);
             var panel = new Panel { Id = "panel", Visible = true };
-            panel.AddContent(new MenuItem { Id = "skipped" });
+            panel.AddContent(new MenuItem { Id = "skipped", Visible = false });
             panel.AddContent(new MenuItem { Id = "first", Visible = true });
-            panel.AddContent(new MenuItem { Id = "second", Visible = true });
+            panel.AddContent(new MenuItem { Id = "second" });
             report.AddContent(panel);
             string cwd = Directory.GetCurrentDirectory().Replace('\\', '/');
             report.AddContent(new Image { Uri = cwd + "/img/a.png", Visible = true });

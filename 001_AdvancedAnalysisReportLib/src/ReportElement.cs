@@ -33,12 +33,13 @@ namespace AdvancedAnalysisReportLib
         private bool _Active;
 
         /// <summary>
-        /// Title, Active and an empty list containing any derived objects that can contain Content.
+        /// Title, Visible, Active and an empty list containing any derived objects that can contain Content.
         /// </summary>
         public ReportElement()
         {
             // Title starts empty rather than null, so Paragraph can split it without a check.
             this.Title = string.Empty;
+            this.Visible = true;
             this.Active = false;
             this.Content = new List<IReportElement>();
             // Every element gets a unique GUID id unless the caller overwrites it.
@@ -122,9 +123,9 @@ namespace AdvancedAnalysisReportLib
             if (!string.IsNullOrEmpty(Uri))
             {
                 // Backslashes become forward slashes before matching. With working directory
-                // C:/out, "C:/out/img/a.png" becomes "./img/a.png".
+                // C:\out, "C:\out\img\a.png" becomes "./img/a.png".
                 string cwd = Directory.GetCurrentDirectory().Replace('\\', '/');
-                string relURI = Uri.Replace(cwd, ".");
+                string relURI = Uri.Replace('\\', '/').Replace(cwd, ".");
                 writer.WriteAttributeString("uri", relURI);
             }
 
@@ -151,7 +152,7 @@ namespace AdvancedAnalysisReportLib
                     content.First().Active = Active || this is Panel;
 
                 writer.WriteStartElement("Content");
-                writer.WriteAttributeString("Count", Content.Count.ToString());
+                writer.WriteAttributeString("Count", content.Count.ToString());
                 XmlSerializer ser;
                 foreach (IReportElement c in content)
                 {
